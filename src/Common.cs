@@ -51,9 +51,8 @@ namespace WindowsForms
         {
             try
             {
-                // Any index error from a short array is caught below, shown in a message box and
-                // reported as false.
-                if (inarray.Length < tail)//不是一个完整的帧
+                // tail is the index of the final LF, so an array that doesn't reach it gives false.
+                if (inarray.Length <= tail)//不是一个完整的帧
                 {
                     return false;
                 }
@@ -419,7 +418,7 @@ namespace WindowsForms
             }
             catch(System.Exception e)
             {
-                LogHelper.WriteLogFile(e.Message);
+                WriteLogFile(e.Message);
                 return null;
             }
         }
