@@ -318,10 +318,11 @@ namespace WindowsForms
             hexString = hexString.Replace(" ", "");
             try
             {
-                // The text is padded to an even length so it splits into two-character pairs.
+                // Odd-length text gets a 0 inserted before its last character, so it splits into
+                // two-character pairs and "ABC" becomes "AB0C".
                 if (hexString.Length % 2 != 0)
                 {
-                    hexString += " ";
+                    hexString = hexString.Insert(hexString.Length - 1, "0");
                 }
                 byte[] returnBytes = new byte[hexString.Length / 2];
                 for (int i = 0; i < returnBytes.Length; i++)

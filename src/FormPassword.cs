@@ -57,9 +57,8 @@ namespace WindowsForms
             }
             else
             {
-                // A wrong entry sets no DialogResult, so the form stays open for another try after
-                // the stored settings are removed.
-                RegistryStorage.DeleteRegistry();
+                // A wrong entry sets no DialogResult, so the form stays open for another try and the
+                // stored settings are kept.
                 MessageBox.Show("密码错误", "提示");
             }
         }

@@ -119,18 +119,20 @@ namespace WindowsForms.Tests
         }
 
         [Fact]
-        public void WrongPasswordRemovesTheSettingsAndAllowsAnotherTry()
+        public void WrongPasswordKeepsTheSettingsAndAllowsAnotherTry()
         {
-            RegistryStorage.SaveBeforeExit(PageVisibility.Show);
+            RegistryStorage.SaveBeforeExit(PageVisibility.Hide);
             Assert.Equal(DialogResult.No, Show((form, box) =>
             {
                 box.Text = "654321";
-                // The second wrong try finds the settings already gone.
                 for (int i = 0; i < 2; i++)
                 {
                     var captions = MessageBoxes.CloseWhile(() => Button(form, "btnPassWordOK").PerformClick());
                     Assert.Equal(new[] { "提示" }, captions);
-                    Assert.Null(SettingsKey());
+                    using (RegistryKey key = SettingsKey())
+                    {
+                        Assert.Equal("Hide", key.GetValue("PageVisibility"));
+                    }
                     Assert.Equal(DialogResult.None, form.DialogResult);
                     Assert.True(form.Visible);
                 }
