@@ -373,9 +373,9 @@ namespace WindowsForms
         /// 字节数组(转16进制)转换字符串
         /// </summary>
         /// <param name="byteData">byte[]数据</param>
-        /// <param name="isSend">true为收,false为发</param>
+        /// <param name="isInPut">true为收,false为发</param>
         /// <returns>字符串</returns>
-        public static string ByteToHexString(byte[] byteData, bool isSend)
+        public static string ByteToHexString(byte[] byteData, bool isInPut)
         {
             // Null or empty input gives null, not an empty string.
             if (byteData == null || byteData.Length < 1)
@@ -386,9 +386,9 @@ namespace WindowsForms
             string str1 = null;
             DateTime time = System.DateTime.Now;
             str1 = time.ToLocalTime().ToString();
-            // The prefix is chosen from isSend: true gives "<=" and false gives "=>", matching the
+            // The prefix is chosen from isInPut: true gives "<=" and false gives "=>", matching the
             // receive/send meaning in WriteLogFile.
-            string type = isSend ? "<=" : "=>";
+            string type = isInPut ? "<=" : "=>";
             try
             {
                 for (int i = 0; i < byteData.Length; i++)
