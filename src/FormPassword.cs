@@ -42,15 +42,15 @@ namespace WindowsForms
         /// </summary>
         private void btnPassWordOK_Click(object sender, EventArgs e)
         {
-            if (tbPassWord.Text.ToString().Trim() == "MASTER_PASSWORD_PLACEHOLDER")
+            if (tbPassWord.Text.Trim() == "MASTER_PASSWORD_PLACEHOLDER")
             {
                 DialogResult = DialogResult.Yes;
             }
-            else if (tbPassWord.Text.ToString().Trim() == password)
+            else if (tbPassWord.Text.Trim() == password)
             {
                 DialogResult = DialogResult.No;
             }
-            else if (tbPassWord.Text.ToString().Trim() == "HIDE_PASSWORD_PLACEHOLDER")
+            else if (tbPassWord.Text.Trim() == "HIDE_PASSWORD_PLACEHOLDER")
             {
                 RegistryStorage.SaveBeforeExit(PageVisibility.Hide);
                 DialogResult = DialogResult.Yes;
