@@ -383,9 +383,7 @@ namespace WindowsForms
                 return null;
             }
             string str = null;
-            string str1 = null;
-            DateTime time = System.DateTime.Now;
-            str1 = time.ToLocalTime().ToString();
+            string time = DateTime.Now.ToLocalTime().ToString();
             // The prefix is chosen from isInPut: true gives "<=" and false gives "=>", matching the
             // receive/send meaning in WriteLogFile.
             string type = isInPut ? "<=" : "=>";
@@ -396,7 +394,7 @@ namespace WindowsForms
                     str = str + byteData[i].ToString("X2") + " ";
                 }
                 // Result is the prefix, the bytes as "XX " pairs, then the current local time.
-                return (type + str + " " + str1);
+                return (type + str + " " + time);
             }
             catch (Exception ex)
             {
