@@ -611,7 +611,7 @@ namespace WindowsForms
                 return false;
             // Only spaces are ignored, so any other separator or a 0x prefix makes the result
             // false.
-            if (System.Text.RegularExpressions.Regex.IsMatch(str.Replace(" ", ""), re1))
+            if (Regex.IsMatch(str.Replace(" ", ""), re1))
                 return true;
             else
                 return false;
